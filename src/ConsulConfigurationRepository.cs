@@ -133,7 +133,7 @@ namespace VelraTro.Consul
             {
                 // Names match case-insensitively, and only client-type entries count, so an entry
                 // with that name but another type is ignored.
-                entry = queryResult.Response.FirstOrDefault(item => item.Name.Equals(name, StringComparison.OrdinalIgnoreCase) && item.Type == ACLType.Client);
+                entry = queryResult.Response.FirstOrDefault(item => item.Name.Equals(name, StringComparison.OrdinalIgnoreCase) && item.Type.Equals(ACLType.Client));
             }
 
             // A match with a blank ID is treated as missing and a new token is created.

@@ -19,6 +19,14 @@ namespace VelraTro.Consul
         public ErrorResponse(List<Error> errors) : base(errors)
         {
         }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ErrorResponse"/> class with a single error.
+        /// </summary>
+        /// <param name="error">The <see cref="Error"/> associated with the response.</param>
+        public ErrorResponse(Error error) : this(new List<Error> { error })
+        {
+        }
     }
 
     /// <summary>
@@ -36,6 +44,14 @@ namespace VelraTro.Consul
         /// </summary>
         /// <param name="errors">A list of <see cref="Error"/> objects representing the errors associated with the response.</param>
         public ErrorResponse(List<Error> errors) : base(errors)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ErrorResponse{T}"/> class with a single error.
+        /// </summary>
+        /// <param name="error">The <see cref="Error"/> associated with the response.</param>
+        public ErrorResponse(Error error) : this(new List<Error> { error })
         {
         }
     }
