@@ -4,15 +4,15 @@
 using System.Collections.Concurrent;
 using System.Text.Json.Nodes;
 
-var app = WebApplication.Create(args);
-var values = new ConcurrentDictionary<string, JsonObject>();
-var tokens = new ConcurrentDictionary<string, JsonObject>();
+WebApplication app = WebApplication.Create(args);
+ConcurrentDictionary<string, JsonObject> values = new ConcurrentDictionary<string, JsonObject>();
+ConcurrentDictionary<string, JsonObject> tokens = new ConcurrentDictionary<string, JsonObject>();
 long index = 0;
 
 // A key may hold '/', so the route takes the rest of the path.
 app.MapPut("/v1/kv/{**key}", async (string key, HttpRequest request) =>
 {
-    using var body = new MemoryStream();
+    using MemoryStream body = new MemoryStream();
     await request.Body.CopyToAsync(body);
     long modifyIndex = Interlocked.Increment(ref index);
     values.AddOrUpdate(key,
