@@ -1,5 +1,3 @@
-using Microsoft.Extensions.DependencyInjection;
-
 namespace Microsoft.Extensions.DependencyInjection
 {
     public static class ServiceCollectionExtensions
