@@ -72,9 +72,9 @@ namespace VelraTro.Consul
             byte[] bytes = queryResult.Response.Value;
             // The stored bytes are read as UTF-8 JSON, which is how SetAsync writes them.
             string json = System.Text.Encoding.UTF8.GetString(bytes);
-            var consulConfig = Newtonsoft.Json.JsonConvert.DeserializeObject<TConfiguration>(json);
+            var configuration = Newtonsoft.Json.JsonConvert.DeserializeObject<TConfiguration>(json);
 
-            return new OkResponse<TConfiguration>(consulConfig);
+            return new OkResponse<TConfiguration>(configuration);
         }
 
         /// <summary>
@@ -142,12 +142,12 @@ namespace VelraTro.Consul
 
             // For key app/settings the rule becomes: key "app/settings" { policy = "read" }. This
             // grants read access to that one key.
-            System.Text.StringBuilder strRules = new System.Text.StringBuilder();
-            strRules.Append("key ");
-            strRules.AppendFormat("\"{0}\"", configKey);
-            strRules.Append(" { policy = \"read\" }");
+            System.Text.StringBuilder rules = new System.Text.StringBuilder();
+            rules.Append("key ");
+            rules.AppendFormat("\"{0}\"", configKey);
+            rules.Append(" { policy = \"read\" }");
 
-            entry = new ACLEntry(name, strRules.ToString());
+            entry = new ACLEntry(name, rules.ToString());
 
             WriteResult<string> writeResult = await _consul.ACL.Create(entry);
             // Success needs status 200 and a non-blank ID. Anything else becomes an error carrying

@@ -15,8 +15,8 @@ namespace VelraTro.Consul
         /// <summary>
         /// Initializes a new instance of the <see cref="UnableToSetConfigInConsulError"/> class with the specified error message.
         /// </summary>
-        /// <param name="s">The error message that specifies the details of the error.</param>
-        public UnableToSetConfigInConsulError(string s) : base(s, ErrorCode.UnknownError)
+        /// <param name="message">The error message that specifies the details of the error.</param>
+        public UnableToSetConfigInConsulError(string message) : base(message, ErrorCode.UnknownError)
         {
         }
     }
@@ -34,8 +34,8 @@ namespace VelraTro.Consul
         /// <summary>
         /// Initializes a new instance of the UnableToCreateTokenInConsulError class with the specified error message.
         /// </summary>
-        /// <param name="s">The error message describing the error that occurred.</param>
-        public UnableToCreateTokenInConsulError(string s) : base(s, ErrorCode.UnknownError)
+        /// <param name="message">The error message describing the error that occurred.</param>
+        public UnableToCreateTokenInConsulError(string message) : base(message, ErrorCode.UnknownError)
         {
         }
     }
