@@ -19,7 +19,7 @@ namespace VelraTro.Consul
         public IConsulClient Get(ConsulRegistryConfiguration config)
         {
             // A new client is built on every call, and the factory keeps no reference to it.
-            IConsulClient client = new ConsulClient(c =>
+            return new ConsulClient(c =>
             {
                 // Port 80 is left out because it is the http default, so "host" and "host:80" give
                 // the same address; any other port, including zero, is appended.
@@ -30,13 +30,11 @@ namespace VelraTro.Consul
 
                 // A blank or whitespace token is not assigned, so the client keeps its default
                 // token setting.
-                if (!string.IsNullOrWhiteSpace(config?.Token))
+                if (!string.IsNullOrWhiteSpace(config.Token))
                 {
                     c.Token = config.Token;
                 }
             });
-
-            return client;
         }
     }
 
