@@ -12,8 +12,8 @@ using Xunit;
 namespace VelraTro.Consul.Tests
 {
     /// <summary>
-    /// Jobs 2 and 3, and the answers of jobs 4 and 6 that no running server gives, through a test
-    /// double of the Consul client.
+    /// The client factory, the repository's configuration check, and the failed put and token create
+    /// that no running server gives, through a test double of the Consul client.
     /// </summary>
     public class ClientAndErrorTests
     {

@@ -11,8 +11,8 @@ using Xunit;
 namespace VelraTro.Consul.Tests
 {
     /// <summary>
-    /// Jobs 1, 4, 5 and 6, through repositories registered as an application registers them and a
-    /// running Consul stand-in.
+    /// Registering, storing, reading and read-only tokens, through repositories registered as an
+    /// application registers them and a running Consul stand-in.
     /// </summary>
     [Collection(nameof(ConsulServerFixture))]
     public class RepositoryTests
